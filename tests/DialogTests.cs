@@ -1,0 +1,66 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using DotNet.Utils.FormsExt;
+using DotNet.Utils.SystemExt;
+using NLog;
+using NLog.Config;
+using NLog.Targets;
+using Xunit;
+
+namespace DotNet.Utils.Tests
+{
+	/// <summary>
+	/// Dialogs open under Xvfb; one collection keeps them from running at once.
+	/// </summary>
+	[Collection("Dialogs")]
+	public class DialogTests
+	{
+		/// <summary>
+		/// Waits for the next form to open, closes it through its BeginInvoke and returns its caption.
+		/// </summary>
+		internal static Task<string> CloseNextForm()
+		{
+			return Task.Run(async () =>
+			{
+				for (var i = 0; i < 200; i++)
+				{
+					await Task.Delay(100);
+					if (Application.OpenForms.Count == 0) continue;
+					var form = Application.OpenForms[0];
+					form.BeginInvoke(new Action(form.Close));
+					return form.Text;
+				}
+				return null;
+			});
+		}
+
+		[Fact]
+		public async Task ShowExceptionLogsAndShowsTheUnpackedMessages()
+		{
+			var target = new MemoryTarget { Layout = "${message}" };
+			var config = new LoggingConfiguration();
+			config.AddRuleForAllLevels(target);
+			var log = new LogFactory(config).GetLogger("test");
+			var caption = CloseNextForm();
+
+			new InvalidOperationException("outer", new Exception("inner")).ShowException(null, log);
+
+			Assert.Equal("Error", await caption);
+			Assert.Equal("InvalidOperationException:\nouter\ninner\n", target.Logs[0]);
+		}
+
+		[Fact]
+		public async Task ShowErrorAndDisplayOpenAnErrorDialog()
+		{
+			var caption = CloseNextForm();
+			"failed".ShowError(null);
+			Assert.Equal("Error", await caption);
+
+			caption = CloseNextForm();
+			new Exception("failed").Display(null);
+			Assert.Equal("Error", await caption);
+		}
+	}
+}
