@@ -18,9 +18,10 @@ namespace DotNet.Utils.Tests
 	public class DialogTests
 	{
 		/// <summary>
-		/// Waits for the next form to open, closes it through its BeginInvoke and returns its caption.
+		/// Waits for the next form to open, closes it through its BeginInvoke and returns its caption
+		/// and the thread it runs on.
 		/// </summary>
-		internal static Task<string> CloseNextForm()
+		private static Task<(string Caption, int Thread)> CloseNextForm()
 		{
 			return Task.Run(async () =>
 			{
@@ -29,10 +30,13 @@ namespace DotNet.Utils.Tests
 					await Task.Delay(100);
 					if (Application.OpenForms.Count == 0) continue;
 					var form = Application.OpenForms[0];
-					form.BeginInvoke(new Action(form.Close));
-					return form.Text;
+					return ((string, int))form.Invoke(new Func<(string, int)>(() =>
+					{
+						form.BeginInvoke(new Action(form.Close));
+						return (form.Text, Thread.CurrentThread.ManagedThreadId);
+					}));
 				}
-				return null;
+				return (null, 0);
 			});
 		}
 
@@ -47,7 +51,7 @@ namespace DotNet.Utils.Tests
 
 			new InvalidOperationException("outer", new Exception("inner")).ShowException(null, log);
 
-			Assert.Equal("Error", await caption);
+			Assert.Equal("Error", (await caption).Caption);
 			Assert.Equal("InvalidOperationException:\nouter\ninner\n", target.Logs[0]);
 		}
 
@@ -56,11 +60,23 @@ namespace DotNet.Utils.Tests
 		{
 			var caption = CloseNextForm();
 			"failed".ShowError(null);
-			Assert.Equal("Error", await caption);
+			Assert.Equal("Error", (await caption).Caption);
 
 			caption = CloseNextForm();
 			new Exception("failed").Display(null);
-			Assert.Equal("Error", await caption);
+			Assert.Equal("Error", (await caption).Caption);
+		}
+
+		[Fact]
+		public async Task STADialogShowsOnAThreadOfItsOwn()
+		{
+			var closed = CloseNextForm();
+			using (var dialog = new OpenFileDialog { Title = "Open" })
+			{
+				Assert.Equal(DialogResult.Cancel, STADialog.ShowDialog(dialog));
+			}
+			Assert.Equal("Open", (await closed).Caption);
+			Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, (await closed).Thread);
 		}
 	}
 }
