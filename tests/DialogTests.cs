@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -18,23 +20,32 @@ namespace DotNet.Utils.Tests
 	public class DialogTests
 	{
 		/// <summary>
-		/// Waits for the next form to open, closes it through its BeginInvoke and returns its caption
-		/// and the thread it runs on.
+		/// Waits for a form that opens after this call, closes it through its BeginInvoke and
+		/// returns its caption and the thread it runs on.
 		/// </summary>
 		private static Task<(string Caption, int Thread)> CloseNextForm()
 		{
-			return Task.Run(async () =>
+			var before = Application.OpenForms.Cast<Form>().ToList();
+			return Task.Run(() =>
 			{
 				for (var i = 0; i < 200; i++)
 				{
-					await Task.Delay(100);
-					if (Application.OpenForms.Count == 0) continue;
-					var form = Application.OpenForms[0];
-					return ((string, int))form.Invoke(new Func<(string, int)>(() =>
+					Thread.Sleep(100);
+					try
 					{
-						form.BeginInvoke(new Action(form.Close));
-						return (form.Text, Thread.CurrentThread.ManagedThreadId);
-					}));
+						// A form is listed before its window exists, and for a while after it closed.
+						var form = Application.OpenForms.Cast<Form>().First(f => f.IsHandleCreated && !before.Contains(f));
+						var closing = form.BeginInvoke(new Func<int>(() =>
+						{
+							form.Close();
+							return Thread.CurrentThread.ManagedThreadId;
+						}));
+						return (form.Text, (int)form.EndInvoke(closing));
+					}
+					catch (InvalidOperationException)
+					{
+						// No such form yet, or the list changed while it was read.
+					}
 				}
 				return (null, 0);
 			});

@@ -31,7 +31,8 @@ namespace DotNet.Utils.Tests
 				try
 				{
 					// The settings file is created once the first copy is past its single-instance check.
-					Assert.True(SpinWait.SpinUntil(() => File.Exists(settings), 30000));
+					Assert.True(SpinWait.SpinUntil(() => File.Exists(settings) || first.HasExited, 30000));
+					Assert.False(first.HasExited);
 					using (var second = StartExample(folder))
 					{
 						Assert.True(second.WaitForExit(10000));
@@ -42,7 +43,7 @@ namespace DotNet.Utils.Tests
 				}
 				finally
 				{
-					Process.GetProcessById(first.Id).Kill();
+					if (!first.HasExited) Process.GetProcessById(first.Id).Kill();
 				}
 			}
 		}
