@@ -14,7 +14,9 @@ using Xunit;
 namespace DotNet.Utils.Tests
 {
 	/// <summary>
-	/// Dialogs open under Xvfb; one collection keeps them from running at once.
+	/// Dialogs open under Xvfb; one collection keeps them from running at once. The tests wait
+	/// without await: a dialog leaves WinForms' synchronization context on the test's thread,
+	/// where a continuation would never run.
 	/// </summary>
 	[Collection("Dialogs")]
 	public class DialogTests
@@ -52,7 +54,7 @@ namespace DotNet.Utils.Tests
 		}
 
 		[Fact]
-		public async Task ShowExceptionLogsAndShowsTheUnpackedMessages()
+		public void ShowExceptionLogsAndShowsTheUnpackedMessages()
 		{
 			var target = new MemoryTarget { Layout = "${message}" };
 			var config = new LoggingConfiguration();
@@ -62,32 +64,32 @@ namespace DotNet.Utils.Tests
 
 			new InvalidOperationException("outer", new Exception("inner")).ShowException(null, log);
 
-			Assert.Equal("Error", (await caption).Caption);
+			Assert.Equal("Error", caption.Result.Caption);
 			Assert.Equal("InvalidOperationException:\nouter\ninner\n", target.Logs[0]);
 		}
 
 		[Fact]
-		public async Task ShowErrorAndDisplayOpenAnErrorDialog()
+		public void ShowErrorAndDisplayOpenAnErrorDialog()
 		{
 			var caption = CloseNextForm();
 			"failed".ShowError(null);
-			Assert.Equal("Error", (await caption).Caption);
+			Assert.Equal("Error", caption.Result.Caption);
 
 			caption = CloseNextForm();
 			new Exception("failed").Display(null);
-			Assert.Equal("Error", (await caption).Caption);
+			Assert.Equal("Error", caption.Result.Caption);
 		}
 
 		[Fact]
-		public async Task STADialogShowsOnAThreadOfItsOwn()
+		public void STADialogShowsOnAThreadOfItsOwn()
 		{
 			var closed = CloseNextForm();
 			using (var dialog = new OpenFileDialog { Title = "Open" })
 			{
 				Assert.Equal(DialogResult.Cancel, STADialog.ShowDialog(dialog));
 			}
-			Assert.Equal("Open", (await closed).Caption);
-			Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, (await closed).Thread);
+			Assert.Equal("Open", closed.Result.Caption);
+			Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, closed.Result.Thread);
 		}
 	}
 }
