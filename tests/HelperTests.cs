@@ -84,6 +84,7 @@ namespace DotNet.Utils.Tests
 			var converter = TypeDescriptor.GetProperties(typeof(Shown))["Colour"].Converter;
 			Assert.Equal("Light red", converter.ConvertToString(Colour.Red));
 			Assert.Equal("Blue", converter.ConvertToString(Colour.Blue));
+			Assert.Equal("42", converter.ConvertToString((Colour)42));
 			Assert.Equal(Colour.Red, converter.ConvertFromString("Light red"));
 			Assert.Equal(Colour.Blue, converter.ConvertFromString("Blue"));
 			Assert.Throws<ArgumentException>(() => converter.ConvertFromString("Green"));

@@ -38,6 +38,19 @@ namespace DotNet.Utils.Tests
 				FileHandling.SaveTextFile(file, "new", true);
 				Assert.Equal("new", File.ReadAllText(file));
 				Assert.Equal("a\nb\nc", File.ReadAllText(Directory.GetFiles(folder, "data.txt.*.bak").Single()));
+				FileHandling.SaveTextFile(Path.Combine(folder, "fresh.txt"), "first", true);
+				Assert.Equal("first", File.ReadAllText(Path.Combine(folder, "fresh.txt")));
+				var workingDirectory = Environment.CurrentDirectory;
+				Environment.CurrentDirectory = folder;
+				try
+				{
+					FileHandling.SaveTextFile("fresh.txt", "second", true);
+				}
+				finally
+				{
+					Environment.CurrentDirectory = workingDirectory;
+				}
+				Assert.Equal("first", File.ReadAllText(Directory.GetFiles(folder, "fresh.txt.*.bak").Single()));
 				Assert.Equal("20-01-02_03-04-05-007", new DateTime(2020, 1, 2, 3, 4, 5, 7).ToFilenameString());
 			}
 			finally

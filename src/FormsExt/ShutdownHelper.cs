@@ -69,8 +69,7 @@ namespace DotNet.Utils.FormsExt
 		//http://stackoverflow.com/questions/14455293/how-and-when-to-use-async-and-await
 		private async Task<bool> Register(Task task)
 		{
-			// Checked before taking the lock, so a registration racing ExecuteShutdown may still
-			// slip in after the flag is set.
+			// Checked again once the lock is taken, as ExecuteShutdown may set the flag meanwhile.
 			if (_shutdownStarted)
 			{
 				Log.Warn("Shutdown registration aborted - shutdown in progress.");
@@ -84,6 +83,11 @@ namespace DotNet.Utils.FormsExt
 
 			using (await myLock.LockAsync())
 			{
+				if (_shutdownStarted)
+				{
+					Log.Warn("Shutdown registration aborted - shutdown in progress.");
+					return false;
+				}
 				//Clone the collection, otherwise we run into 
 				//"Collection was modified" exceptions below
 				var tmpList = new List<Task>(new[]{ task });

@@ -63,9 +63,9 @@ namespace DotNet.Utils.LinuxExt
 				mountResult = Cli.Execute("/bin/mount", "");
 				Log.Trace(mountResult);
 
-				// Success is judged by the path appearing anywhere in the mount listing, not by
-				// the mount command's output.
-				bool success = mountResult.Contains(path);
+				// Success is judged by the path standing as a mount point in the mount listing
+				// ("<device> on <path> type ..."), not by the mount command's output.
+				bool success = mountResult.Contains(" on " + path + " ");
 				if (success) Log.Info("Mount of {0} on {1} succesful.", drive, path);
 				else Log.Info("Mount of {0} on {1} failed.", drive, path);
 
@@ -98,9 +98,8 @@ namespace DotNet.Utils.LinuxExt
 				umountResult = Cli.Execute("/bin/mount", "");
 				Log.Trace(umountResult);
 
-				// Reverse check: succeeds when the path no longer appears; a longer path
-				// containing it counts as still mounted.
-				bool success = !umountResult.Contains(path);
+				// Reverse check: succeeds when the path no longer stands as a mount point.
+				bool success = !umountResult.Contains(" on " + path + " ");
 				if (success) Log.Info("Reject of {0} succesful.", path);
 				else Log.Info("Reject of {0} failed.", path);
 

@@ -91,9 +91,10 @@ namespace DotNet.Utils.SystemExt
 
         public static void SaveTextFile( string filename, string text, bool backupOldFile = false )
         {
-            // The backup runs before the write, so the old contents are copied first; if the copy
-            // throws, nothing is written.
-            if (backupOldFile) BackupFile(filename);
+            // The backup runs before the write, so the old contents are copied first; a file that
+            // does not exist yet has none. A relative name resolves against the working directory,
+            // as for the write. If the copy throws, nothing is written.
+            if (backupOldFile && File.Exists(filename)) BackupFile(Path.GetFullPath(filename));
             File.WriteAllText(filename, text);
         }
     }

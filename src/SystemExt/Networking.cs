@@ -26,10 +26,11 @@ namespace DotNet.Utils.SystemExt {
 			
 			var response = await Task.Run(() => {
 				Log.Info("Ping check...");
-				Ping pingSender = new Ping();
+				PingReply reply;
 				// IPAddress.Parse throws on a host name or bad text; the ping waits 3000 ms at
 				// most.
-				PingReply reply = pingSender.Send(IPAddress.Parse(ipAddress), 3000);
+				using (Ping pingSender = new Ping())
+					reply = pingSender.Send(IPAddress.Parse(ipAddress), 3000);
 				if (reply != null && reply.Status == IPStatus.Success) {
 					Log.Trace($"Server {ipAddress} online!");
 					return true;

@@ -20,8 +20,12 @@ namespace DotNet.Utils.TypeConverters
 
 		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destType)
 		{
-			// GetName gives null for a value with no named member, and GetField then throws.
-			System.Reflection.FieldInfo fi = _enumType.GetField(Enum.GetName(_enumType, value));
+			// GetName gives null for a value with no named member, such as a flags combination;
+			// that value is shown by ToString.
+			string name = Enum.GetName(_enumType, value);
+			if (name == null)
+				return value.ToString();
+			System.Reflection.FieldInfo fi = _enumType.GetField(name);
 			DescriptionAttribute dna = (DescriptionAttribute)Attribute.GetCustomAttribute(fi, typeof(DescriptionAttribute));
 
 			if (dna != null)
