@@ -40,13 +40,13 @@ namespace DotNet.Utils.SystemExt
 		/// </summary>
 		public static Task RunOnUiThread(this Action method)
 			{
-			var cts = new System.Threading.CancellationToken();
+			var cancellationToken = new System.Threading.CancellationToken();
 			TaskCreationOptions options = TaskCreationOptions.None;
 			// This must be called on the UI thread, because the scheduler captures the current
 			// synchronization context, and that context must not be null.
 			var scheduler = TaskScheduler.FromCurrentSynchronizationContext(); //Use UI thread
 
-			return Task.Factory.StartNew(method, cts, options, scheduler);
+			return Task.Factory.StartNew(method, cancellationToken, options, scheduler);
 			}
 
 		/// <summary>
@@ -60,11 +60,11 @@ namespace DotNet.Utils.SystemExt
 		/// <example>await dbTask.WithWaitCancellation(token);</example>
 		static public async Task<T> WithWaitCancellation<T>(this Task<T> task, System.Threading.CancellationToken cancellationToken)
 			{
-			// The tasck completion source.
+			// The task completion source.
 			var tcs = new TaskCompletionSource<bool>();
 
 			// Register with the cancellation token.
-			using (cancellationToken.Register(cb<T>, tcs))
+			using (cancellationToken.Register(CompleteSignal, tcs))
 
 				// If the task waited on is the cancellation token...
 				if (task != await Task.WhenAny(task, tcs.Task))
@@ -79,7 +79,7 @@ namespace DotNet.Utils.SystemExt
 		/// Completes the signal task when the token is cancelled; TrySetResult ignores a second
 		/// call.
 		/// </summary>
-		private static void cb<T>(object s)
+		private static void CompleteSignal(object s)
 			{
 			((TaskCompletionSource<bool>)s).TrySetResult(true);
 			}
