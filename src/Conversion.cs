@@ -100,7 +100,7 @@ namespace DotNet.Utils {
 			foreach (char character in array) {
 				// Only printable ASCII, 32 through 126, is kept; every other byte becomes '.', as
 				// in a hex dump.
-				output += character >= 32 && character <= 126 ? Convert.ToChar(character).ToString() : ".";
+				output += character >= 32 && character <= 126 ? character.ToString() : ".";
 			}
 			return output;
 		}
@@ -175,7 +175,7 @@ namespace DotNet.Utils {
 		/// <remarks>http://msdn.microsoft.com/en-us/library/aa369951(v=VS.85).aspx</remarks>
 		public static BinaryReader ToBinaryReader(this byte[] data) {
 			MemoryStream stream = new MemoryStream();
-			stream.Write(data.ToArray(), 0, data.Length);
+			stream.Write(data, 0, data.Length);
 			stream.Position = 0;
 			return new BinaryReader(stream);
 		}

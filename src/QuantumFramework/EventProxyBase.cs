@@ -59,8 +59,7 @@ namespace DotNet.Utils.QuantumFramework
         /// </summary>
         public async Task<IQEvent> GetEvent()
         {
-            var qEvent = await _eventQueue.DequeueAsync();
-            return qEvent;
+            return await _eventQueue.DequeueAsync();
         }
 
         /// <summary>

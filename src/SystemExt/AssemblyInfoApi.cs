@@ -53,7 +53,6 @@ namespace DotNet.Utils.SystemExt
         static Func<AssemblyCopyrightAttribute, string> selectCopyright = a => a.Copyright;
         public static string GetApplicationCopyright(string executableFilePath = null)
         {
-            Assembly assembly = GetAssembly(executableFilePath);
             return GetExecutingAssemblyAttribute<AssemblyCopyrightAttribute>(selectCopyright, executableFilePath);
         }
 

@@ -24,7 +24,7 @@ namespace DotNet.Utils.SystemExt {
 		/// </example>
 		public static async Task<bool> IsServerOnline(string ipAddress) {
 			
-			var response = await Task.Run(() => {
+			return await Task.Run(() => {
 				Log.Info("Ping check...");
 				PingReply reply;
 				// IPAddress.Parse throws on a host name or bad text; the ping waits 3000 ms at
@@ -39,7 +39,6 @@ namespace DotNet.Utils.SystemExt {
 					return false;
 				}
 			});
-			return response;
 		}
 
 		/// <summary>
@@ -73,10 +72,8 @@ namespace DotNet.Utils.SystemExt {
 		/// </summary>
 		/// <returns>IPAddress[].</returns>
 		public static IPAddress[] GetLocalIpAddress() {
-			var listOfAddresses = Dns.GetHostAddresses(Dns.GetHostName())
-				.Where(address => address.AddressFamily == AddressFamily.InterNetwork);
-			var ipAddresses = listOfAddresses.ToArray();
-			return ipAddresses;
+			return Dns.GetHostAddresses(Dns.GetHostName())
+				.Where(address => address.AddressFamily == AddressFamily.InterNetwork).ToArray();
 		}
 
 		/// <summary>
