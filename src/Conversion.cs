@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.IO;
-using System.Text;
 using System.Runtime.CompilerServices;
 
 
@@ -129,7 +128,7 @@ namespace DotNet.Utils {
         /// <summary>
         /// Converts and array of bytes to a hex string value.
         /// </summary>
-        /// <paramname="data">The data.</param>
+        /// <param name="data">The data.</param>
         /// <returns>A hex string value stating the contents of the data.</returns>
         public static string ByteArrayToHexString(this byte[] data) {
 			StringBuilder sb = new StringBuilder(data.Length * 3);

@@ -45,7 +45,7 @@ namespace DotNet.Utils.Configuration {
 			try {
 				Data = RetrieveData<T>(ConfigurationFileName);
 				return Data;
-			} catch (Exception ex) {
+			} catch (Exception) {
 				// Just continue on and let the config file get built...
 			}
 

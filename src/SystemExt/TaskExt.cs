@@ -101,7 +101,7 @@ namespace DotNet.Utils.SystemExt
 				if (delayMs != 0)
 					await Task.Delay(delayMs, token);
 				}
-			catch (TaskCanceledException ex)
+			catch (TaskCanceledException)
 				{
 				//Swallow since it is expected.
 				// ignored
