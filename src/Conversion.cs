@@ -146,10 +146,10 @@ namespace DotNet.Utils {
 		public static string ByteArrayToNumberString(this byte[] data, bool reverse = false) {
 			var bytes = reverse ?  data.Reverse() : data;
 			string output = "";
-			foreach (var character in bytes) {
+			foreach (var value in bytes) {
 				// Decimal values are joined with no separator; for example {1, 23} gives "123",
 				// which is the same as {12, 3}.
-				output += character.ToString();
+				output += value.ToString();
 			}
 			return output;
 		}

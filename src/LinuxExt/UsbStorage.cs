@@ -54,8 +54,8 @@ namespace DotNet.Utils.LinuxExt
 					return false;
 				}
 
-				string onUsbStickCommand = string.Format("/bin/mount /dev/{0} {1} -o uid=pi,gid=pi", drive, path);
-				string mountResult = Cli.Execute("/usr/bin/sudo", onUsbStickCommand);
+				string mountCommand = string.Format("/bin/mount /dev/{0} {1} -o uid=pi,gid=pi", drive, path);
+				string mountResult = Cli.Execute("/usr/bin/sudo", mountCommand);
 				Log.Trace(mountResult);
 
 				// Gives the mount time to appear before the mount table is read back.
@@ -90,8 +90,8 @@ namespace DotNet.Utils.LinuxExt
 					return false;
 				}
 
-				string onUsbStickCommand = string.Format("/bin/umount {0}", path);
-				string umountResult = Cli.Execute("/usr/bin/sudo", onUsbStickCommand);
+				string umountCommand = string.Format("/bin/umount {0}", path);
+				string umountResult = Cli.Execute("/usr/bin/sudo", umountCommand);
 				Log.Trace(umountResult);
 
 				await Task.Delay(1000);
