@@ -29,19 +29,19 @@ namespace DotNet.Utils.SystemExt
         {
 
 
-            return GetExecutingAssemblyAttribute<AssemblyProductAttribute>(selectProduct, executableFilePath);
+            return GetAssemblyAttribute<AssemblyProductAttribute>(selectProduct, executableFilePath);
         }
 
         static Func<AssemblyCompanyAttribute, string> selectCompany = a => a.Company;
         public static string GetApplicationPublisher(string executableFilePath = null)
         {
-            return GetExecutingAssemblyAttribute<AssemblyCompanyAttribute>(selectCompany, executableFilePath);
+            return GetAssemblyAttribute<AssemblyCompanyAttribute>(selectCompany, executableFilePath);
         }
 
         static Func<AssemblyTitleAttribute, string> selectTitle = a => a.Title;
         public static string GetApplicationTitle(string executableFilePath = null)
         {
-            return GetExecutingAssemblyAttribute<AssemblyTitleAttribute>(selectTitle, executableFilePath);
+            return GetAssemblyAttribute<AssemblyTitleAttribute>(selectTitle, executableFilePath);
         }
 
         public static string GetApplicationGuid(string executableFilePath = null)
@@ -53,7 +53,7 @@ namespace DotNet.Utils.SystemExt
         static Func<AssemblyCopyrightAttribute, string> selectCopyright = a => a.Copyright;
         public static string GetApplicationCopyright(string executableFilePath = null)
         {
-            return GetExecutingAssemblyAttribute<AssemblyCopyrightAttribute>(selectCopyright, executableFilePath);
+            return GetAssemblyAttribute<AssemblyCopyrightAttribute>(selectCopyright, executableFilePath);
         }
 
         public static string GetAssemblyName(string executableFilePath = null)
@@ -69,7 +69,7 @@ namespace DotNet.Utils.SystemExt
         /// If the assembly has no attribute of type T, null is passed to the selector, which then
         /// throws a NullReferenceException.
         /// </summary>
-        private static string GetExecutingAssemblyAttribute<T>(Func<T, string> value, string executableFilePath = null) where T : Attribute
+        private static string GetAssemblyAttribute<T>(Func<T, string> value, string executableFilePath = null) where T : Attribute
         {
             Assembly assembly = GetAssembly(executableFilePath);
 
